@@ -31,7 +31,7 @@ public class SFXPlayer : MonoBehaviour {
 	private void Mute(bool value) {
 		_mute = value;
 
-		// Applies to existing sources only; sources made later in Play do not copy _mute.
+		// Applies to existing sources; sources made later in Play copy _mute.
 		foreach (var each in _sourceList) {
 			each.mute = value;
 		}
@@ -43,6 +43,7 @@ public class SFXPlayer : MonoBehaviour {
 			source = new GameObject().AddComponent<AudioSource>();
 
 			source.name = name;
+			source.mute = _mute;
 			source.transform.SetParent(transform, false);
 			_sourceList.Add(source);
 		}

@@ -1,0 +1,6 @@
+public enum BrickType
+{
+    Normal,
+    Bonus,
+    Item
+}
