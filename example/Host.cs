@@ -23,54 +23,66 @@ public static class Host
     {
         var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
-        string name = words.Length > 1 ? words[1] : "";
-        var go = GameObject.Find(name);
         try
         {
             switch (words[0])
             {
                 case "wait":
-                    Player.Run(float.Parse(name, CultureInfo.InvariantCulture));
-                    break;
-                case "click":
-                    var button = go == null ? null : go.GetComponent<Button>();
-                    if (button == null || !button.interactable) Console.WriteLine("no active button " + name);
-                    else button.onClick.Invoke();
-                    break;
-                case "toggle":
-                    var toggle = go == null ? null : go.GetComponent<Toggle>();
-                    if (toggle == null) Console.WriteLine("no active toggle " + name);
-                    else toggle.isOn = !toggle.isOn;
-                    break;
-                case "key":
-                    Input.ReleaseKey(Enum.Parse<KeyCode>(name));
-                    break;
-                case "pointer":
-                    Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
-                    break;
-                case "down":
-                    Pointer<IPointerDownHandler>(go, name, h => h.OnPointerDown(new PointerEventData()));
-                    break;
-                case "up":
-                    Pointer<IPointerUpHandler>(go, name, h => h.OnPointerUp(new PointerEventData()));
-                    break;
-                case "exit":
-                    Pointer<IPointerExitHandler>(go, name, h => h.OnPointerExit(new PointerEventData()));
-                    break;
+                    Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    return;
                 case "show":
                     Show();
-                    break;
-                default:
-                    Console.WriteLine("unknown command: " + line);
-                    break;
+                    return;
+                case "pointer":
+                    Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
+                    return;
+                case "key":
+                    Input.ReleaseKey(Enum.Parse<KeyCode>(words[1]));
+                    Player.Frame();
+                    return;
+                case "click":
+                case "toggle":
+                case "down":
+                case "up":
+                case "exit":
+                    Player.Frame(() => Send(words[0], words[1]));
+                    return;
             }
         }
         catch (Exception e)
         {
             Debug.LogException(e);
+            return;
         }
-        // Input reaches the game during a frame, so each event gets its own.
-        if (words[0] != "wait" && words[0] != "show" && words[0] != "pointer") Player.Frame();
+        Console.WriteLine("unknown command: " + line);
+    }
+
+    /// <summary>What the event system does with a click, a toggle or the pointer on an active object.</summary>
+    static void Send(string command, string name)
+    {
+        var go = GameObject.Find(name);
+        switch (command)
+        {
+            case "click":
+                var button = go == null ? null : go.GetComponent<Button>();
+                if (button == null || !button.interactable) Console.WriteLine("no active button " + name);
+                else button.onClick.Invoke();
+                break;
+            case "toggle":
+                var toggle = go == null ? null : go.GetComponent<Toggle>();
+                if (toggle == null || !toggle.interactable) Console.WriteLine("no active toggle " + name);
+                else toggle.isOn = !toggle.isOn;
+                break;
+            case "down":
+                Pointer<IPointerDownHandler>(go, name, h => h.OnPointerDown(new PointerEventData()));
+                break;
+            case "up":
+                Pointer<IPointerUpHandler>(go, name, h => h.OnPointerUp(new PointerEventData()));
+                break;
+            default:
+                Pointer<IPointerExitHandler>(go, name, h => h.OnPointerExit(new PointerEventData()));
+                break;
+        }
     }
 
     static void Pointer<T>(GameObject go, string name, Action<T> send)
