@@ -313,7 +313,17 @@ public class GamePlayTests : GameTest
         {
             Assert.Contains(toast, Log);
             Assert.Equal(0.5f, guide.material.color.a, 3);
+            Aim(0, 6);
+            Do("down ShootButton", "up ShootButton", "wait 0.05");
+            Assert.False(Find<Button>("RenewalButton").interactable);
         }
+        var box = GameObject.Find("GuideRenewal").GetComponent<RectTransform>();
+        One<Character>().SetPosition(new Vector2(2, 0));
+        Do("wait 0.05");
+        Assert.Equal(0f, box.anchorMin.x);
+        One<Character>().SetPosition(new Vector2(-2, 0));
+        Do("wait 0.05");
+        Assert.Equal(1f, box.anchorMin.x);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine): bodies move by their velocity each
 // fixed step, with no gravity, and meet only colliders without a body. A new overlap with a
 // trigger sends OnTriggerEnter2D to both; with a solid collider the body is pushed out, its
-// velocity turned away on the axis of least overlap, and OnCollisionEnter2D goes to both.
+// velocity turned away on the axis of least overlap, and OnCollisionEnter2D goes to both, with
+// the point of the collider nearest to the body's centre as the contact.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +71,7 @@ namespace UnityEngine
                         continue;
                     }
                     Bounds a = mine.bounds, b = other.bounds;
-                    var point = new Vector2((Math.Max(a.min.x, b.min.x) + Math.Min(a.max.x, b.max.x)) / 2, (Math.Max(a.min.y, b.min.y) + Math.Min(a.max.y, b.max.y)) / 2);
+                    var point = new Vector2(Mathf.Clamp(a.center.x, b.min.x, b.max.x), Mathf.Clamp(a.center.y, b.min.y, b.max.y));
                     float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), dy = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
                     var position = body.transform.position;
                     var velocity = body.velocity;
