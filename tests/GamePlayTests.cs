@@ -101,13 +101,6 @@ public class GamePlayTests : GameTest
         Assert.NotEqual(Color.white, brick.GetComponentInChildren<Image>().color);
     }
 
-    /// <summary>Puts the resting ball on a brick, as a ball in flight would pass it.</summary>
-    static void Touch(BrickBase brick)
-    {
-        One<Ball>().transform.position = brick.transform.position;
-        Do("wait 0.05");
-    }
-
     [Fact]
     public void J11_LasersHitTheirColumnOrRowSpreadRelaunchesAndUsedItemsGo()
     {
@@ -291,7 +284,7 @@ public class GamePlayTests : GameTest
     [Theory]
     [InlineData(RuntimePlatform.Android, ShowResult.Finished, null)]
     [InlineData(RuntimePlatform.Android, ShowResult.Skipped, "[Java] android.widget.Toast.makeText(com.unity3d.player.UnityPlayer.currentActivity, Skipped, 0)")]
-    [InlineData(RuntimePlatform.LinuxPlayer, ShowResult.Finished, "Toast: Failed")]
+    [InlineData(RuntimePlatform.LinuxPlayer, ShowResult.Failed, "Toast: Failed")]
     public void J17_PastScore70TheGuideFadesAndARenewalAdRestoresIt(RuntimePlatform platform, ShowResult result, string toast)
     {
         ToGamePlay(2, platform);

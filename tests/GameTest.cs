@@ -77,6 +77,13 @@ public abstract class GameTest : IDisposable
         Assert.True(Shown("GameOver"));
     }
 
+    /// <summary>Puts the resting ball on a brick, as a ball in flight would pass it.</summary>
+    protected static void Touch(BrickBase brick)
+    {
+        One<Ball>().transform.position = brick.transform.position;
+        Do("wait 0.05");
+    }
+
     protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
     protected static bool Shown(string name) { return GameObject.Find(name) != null; }
     protected static string TextOf(string name) { return Find<Text>(name).text; }

@@ -67,6 +67,16 @@ public class RuleTests : GameTest
         Assert.Equal(3.5f - 0.96f * (4 - 4 * 3.5f / 3.84f), guide.GetPosition(2).x, 3);
     }
 
+    [Fact]
+    public void J11_ALaserThatFindsNoNormalBrickIsSilent()
+    {
+        ToGamePlay(15);
+        var laser = One<ItemLaserBrick>();
+        Touch(laser);
+        Assert.False(laser.IsShoot);
+        Assert.False(Shown("item"));
+    }
+
     [Theory]
     [InlineData(3.3f, 0f, 10f, 0.1f, -10f, 0.5f)]
     [InlineData(3.3f, 0f, 10f, -0.1f, -10f, -0.5f)]

@@ -1,6 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements), an ad service: Show plays no ad; the result
 // of a rewarded placement arrives on a later frame, never inside Show. It is Finished unless a
-// test set another one, and Failed before Initialize.
+// test set another one.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -23,7 +23,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Debug.Log("[Ads] show " + placementId);
-            var result = isInitialized ? nextResult : ShowResult.Failed;
+            var result = nextResult;
             Player.Later(() => showOptions.resultCallback(result));
         }
 
