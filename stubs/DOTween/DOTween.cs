@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo }
-    public enum Ease { Linear, OutQuad, OutBounce }
+    public enum Ease { OutQuad, OutBounce }
 
     public class Tween
     {
@@ -51,7 +51,6 @@ namespace DG.Tweening
 
         float Eased(float t)
         {
-            if (ease == Ease.Linear) return t;
             if (ease == Ease.OutQuad) return t * (2 - t);
             const float n = 7.5625f, d = 2.75f;
             if (t < 1 / d) return n * t * t;

@@ -71,8 +71,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-
         public static GameObject Find(string name)
         {
             return Player.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -84,7 +82,6 @@ namespace UnityEngine
         [NonSerialized] public GameObject gameObject;
         [NonSerialized] internal bool awoken, started;
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
@@ -128,8 +125,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Transform> children = new List<Transform>();
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }

@@ -49,7 +49,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
@@ -113,7 +113,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 }
@@ -157,7 +156,6 @@ namespace UnityEngine.SceneManagement
                 if (asyncOperation.allowSceneActivation)
                 {
                     asyncOperation.progress = 1f;
-                    asyncOperation.isDone = true;
                     asyncOperation = null;
                     pending = asyncScene;
                 }
