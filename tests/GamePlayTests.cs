@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
@@ -225,7 +226,7 @@ public class GamePlayTests : GameTest
     {
         Launch(RuntimePlatform.Android);
         Do("wait 5");
-        SetField(new SceneGamePlay(), "playCount", earlierPlays);
+        typeof(SceneGamePlay).GetField("playCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, earlierPlays);
         Play(2);
         PlayUntilGameOver();
         Do("wait 2.1", "click CancelButton", "click PlayButton");
@@ -244,7 +245,7 @@ public class GamePlayTests : GameTest
     public void J15_VictoryBurstsTheBricksThenPlaysTheEndingAndPlayOpensTitle()
     {
         ToGamePlay(2);
-        SetField(One<SceneGamePlay>(), "_score", 999);
+        One<SceneGamePlay>().Set("_score", 999);
         Turn();
         Assert.Equal("1000", TextOf("ScoreText"));
         int bricks = All<BrickBase>().Length;
@@ -289,7 +290,7 @@ public class GamePlayTests : GameTest
     {
         ToGamePlay(2, platform);
         Advertisement.nextResult = result;
-        SetField(One<SceneGamePlay>(), "_score", 75);
+        One<SceneGamePlay>().Set("_score", 75);
         var guide = Find<LineRenderer>("ShootGuide");
         Do("pointer 360 20", "down ShootButton", "exit ShootButton");
         Assert.Equal(0.5f, guide.material.color.a, 3);

@@ -92,11 +92,6 @@ public abstract class GameTest : IDisposable
     protected static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
     protected static bool Played(string clip) { return Shown(clip) && Find<AudioSource>(clip).lastPlayed.name == clip; }
 
-    protected static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     protected static long BoardScore()
     {
         long score = -1;

@@ -103,7 +103,7 @@ public class RuleTests : GameTest
     {
         ToGamePlay(2);
         if (renewedMinutesAgo > 0) SaveData.guideRenewalStartDateTime = DateTime.Now.AddMinutes(-renewedMinutesAgo);
-        SetField(One<SceneGamePlay>(), "_score", score);
+        One<SceneGamePlay>().Set("_score", score);
         var guide = Find<LineRenderer>("ShootGuide");
         Do("pointer 360 20", "down ShootButton", "exit ShootButton");
         Assert.Equal(alpha, guide.material.color.a, 3);
