@@ -102,15 +102,22 @@ public class GamePlayTests : GameTest
         Assert.NotEqual(Color.white, brick.GetComponentInChildren<Image>().color);
     }
 
-    [Fact]
-    public void J11_LasersHitTheirColumnOrRowSpreadRelaunchesAndUsedItemsGo()
+    /// <summary>The first line of a seeded game moved down one row, and a second line seeded and at a level of its own.</summary>
+    static BrickManager TwoRows(int firstSeed, int secondSeed, int level)
     {
-        ToGamePlay(5);
+        ToGamePlay(firstSeed);
         var manager = One<BrickManager>();
         manager.MoveDown();
         Do("wait 0.3");
-        UnityEngine.Random.InitState(1);
-        manager.AddLine(2);
+        UnityEngine.Random.InitState(secondSeed);
+        manager.AddLine(level);
+        return manager;
+    }
+
+    [Fact]
+    public void J11_LasersHitTheirColumnOrRowSpreadRelaunchesAndUsedItemsGo()
+    {
+        var manager = TwoRows(5, 1, 2);
         var lasers = All<ItemLaserBrick>();
         var vertical = lasers.Single(b => b.downCount == 1);
         var horizontal = lasers.Single(b => b.downCount == 0);
@@ -134,12 +141,7 @@ public class GamePlayTests : GameTest
     [Fact]
     public void J12_AVacationBrickAtZeroExplodesItsRowAndColumnAndSetsOffOthers()
     {
-        ToGamePlay(14);
-        var manager = One<BrickManager>();
-        manager.MoveDown();
-        Do("wait 0.3");
-        UnityEngine.Random.InitState(86);
-        manager.AddLine(101);
+        TwoRows(14, 86, 101);
         Assert.Equal(3, All<VacationBrick>().Length);
         var first = All<VacationBrick>().Single(b => b.downCount == 1);
         first.Hit(One<Ball>());
