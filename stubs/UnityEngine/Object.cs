@@ -33,7 +33,7 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Player.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+            return Player.Live<T>();
         }
     }
 
