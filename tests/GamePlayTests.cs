@@ -100,6 +100,18 @@ public class GamePlayTests : GameTest
         Assert.Equal(Color.white, brick.GetComponentInChildren<Image>().color);
         Do("wait 0.5");
         Assert.NotEqual(Color.white, brick.GetComponentInChildren<Image>().color);
+
+        // At 45 degrees every ball flies, the one the bonus added too, and the first one back leads.
+        var from = shooter.GetLeaderBallPosition();
+        Aim(from.x + (from.x < 0 ? 2 : -2), from.y + 2);
+        Do("down ShootButton", "up ShootButton", "wait 0.15");
+        Predicate<Ball> resting = b => b.GetComponent<Rigidbody2D>().velocity == Vector2.zero;
+        Assert.DoesNotContain(All<Ball>(), resting);
+        var flown = new System.Collections.Generic.HashSet<Ball>();
+        Until(() => { flown.UnionWith(All<Ball>().Where(b => b.transform.position.y > from.y + 1)); return flown.Any(b => resting(b)); });
+        var first = (Vector2)flown.Single(b => resting(b)).transform.position;
+        Until(() => !shooter.IsShooting);
+        Assert.Equal(first, shooter.GetLeaderBallPosition());
     }
 
     /// <summary>The first line of a seeded game moved down one row, and a second line seeded and at a level of its own.</summary>
