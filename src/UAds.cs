@@ -6,18 +6,7 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class UAds
 {
-    private static UAds _instance = null;
-    public static UAds instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new UAds();
-            }
-            return _instance;
-        }
-    }
+    public static readonly UAds instance = new UAds();
 
     public Action<ShowResult> onResult;
 

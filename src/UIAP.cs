@@ -7,18 +7,7 @@ using UnityEngine.Purchasing;
 /// </summary>
 public class UIAP : IStoreListener
 {
-    private static UIAP _instance = null;
-    public static UIAP instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new UIAP();
-            }
-            return _instance;
-        }
-    }
+    public static readonly UIAP instance = new UIAP();
 
     public Action<Product> onPurchased;
     public Action<Product, PurchaseFailureReason> onPurchaseFailed;
