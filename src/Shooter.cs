@@ -210,7 +210,7 @@ public class Shooter : MonoBehaviour
         {
             // The ratio of horizontal distances scales the guide length to the wall, e.g. from x=0
             // to 5 with length 10 the wall is reached after 7.
-            var hitDistance = _shootGuideLength * ((3.5f - Mathf.Abs(position.x)) / (Mathf.Abs(firstPoint.x) - Mathf.Abs(position.x)));
+            var hitDistance = _shootGuideLength * ((Mathf.Sign(firstPoint.x) * 3.5f - position.x) / (firstPoint.x - position.x));
             var hitPosition = position + (direction * hitDistance);
             _shootGuide.SetPosition(1, hitPosition);
 

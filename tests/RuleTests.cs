@@ -65,6 +65,9 @@ public class RuleTests : GameTest
         shooter.DrawShootGuide(new Vector2(0.96f, 0.28f));
         Assert.Equal(3.5f, guide.GetPosition(1).x, 3);
         Assert.Equal(3.5f - 0.96f * (4 - 4 * 3.5f / 3.84f), guide.GetPosition(2).x, 3);
+        One<Ball>().transform.position = new Vector2(-0.2f, shooter.GetLeaderBallPosition().y);
+        shooter.DrawShootGuide(new Vector2(0.96f, 0.28f));
+        Assert.Equal(3.5f, guide.GetPosition(1).x, 3);
     }
 
     [Fact]
