@@ -12,6 +12,7 @@ public class UIShootButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     public Action onShoot;
     public Action onExit;
     private Rect rect;
+    private bool isPressed;
 
     private void Start()
     {
@@ -24,6 +25,7 @@ public class UIShootButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        isPressed = true;
         if (onReady != null)
         {
             onReady();
@@ -32,6 +34,12 @@ public class UIShootButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
     public void OnPointerExit(PointerEventData eventData)
     {
+        if (isPressed == false)
+        {
+            return;
+        }
+        isPressed = false;
+
         if (rect.Contains(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
         {
             if (onShoot != null)
@@ -49,10 +57,16 @@ public class UIShootButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     }
 
     /// <summary>
-    /// Fires on release even after an exit already fired or cancelled.
+    /// Fires on release unless an exit already fired or cancelled.
     /// </summary>
     public void OnPointerUp(PointerEventData eventData)
     {
+        if (isPressed == false)
+        {
+            return;
+        }
+        isPressed = false;
+
         if (onShoot != null)
         {
             onShoot();

@@ -71,6 +71,22 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void J9_TheShootButtonFiresOnceAPressAndNeverWithoutOne()
+    {
+        ToGamePlay(2);
+        var button = One<UIShootButton>();
+        int shots = 0, exits = 0;
+        button.onReady = () => { };
+        button.onShoot = () => shots++;
+        button.onExit = () => exits++;
+        Do("pointer 360 640", "exit ShootButton", "down ShootButton", "exit ShootButton", "up ShootButton");
+        Assert.Equal(1, shots);
+        Do("pointer 360 20", "down ShootButton", "exit ShootButton", "up ShootButton");
+        Assert.Equal(1, shots);
+        Assert.Equal(1, exits);
+    }
+
+    [Fact]
     public void J11_ALaserThatFindsNoNormalBrickIsSilent()
     {
         ToGamePlay(15);
