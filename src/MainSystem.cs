@@ -14,7 +14,12 @@ public class MainSystem : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        // Settings are saved before the process ends; the editor's own process is left running.
+        PlayerPrefs.Save();
+        if (!Application.isEditor)
+        {
+            System.Diagnostics.Process.GetCurrentProcess().Kill();
+        }
     }
 
     void SetServices()

@@ -55,6 +55,8 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static string version { get; set; } = "1.0.0";
+        /// <summary>The host is a player, never the editor.</summary>
+        public static bool isEditor { get { return false; } }
         /// <summary>Set once Quit has run; the host stops its loop.</summary>
         public static bool quitting { get; internal set; }
         public static void Quit()
