@@ -48,21 +48,21 @@ public class SceneTitle : MonoBehaviour {
 		string reason = I2.Loc.LocalizationManager.GetTranslation("play popup_reason_" + UnityEngine.Random.Range(0, 6));
 		var tweener = _uiStartButton.transform.DOScale(1.1f, 1f).SetLoops(-1, LoopType.Yoyo);
 
+		// The popup's listeners are added once, not on every Start click.
+		_uiPlayPopup.closeButton.onClick.AddListener(() => {
+			_uiPlayPopup.gameObject.SetActive(false);
+			tweener.Restart();
+		});
+		_uiPlayPopup.applyButton.onClick.AddListener(() => {
+			UnitedGameService.onSaveScoreResult = null;
+			SceneManager.LoadScene("GamePlay");
+		});
+
 		_uiStartButton.onClick.AddListener(() => {
 			// 1. reset
 			_uiStartButton.transform.localScale = Vector2.one;
 			tweener.Pause();
 			_uiPlayPopup.gameObject.SetActive(true);
-			// Each Start click adds another pair of listeners, so they pile up over repeated
-			// clicks.
-			_uiPlayPopup.closeButton.onClick.AddListener(() => {
-				_uiPlayPopup.gameObject.SetActive(false);
-				tweener.Restart();
-			});
-			_uiPlayPopup.applyButton.onClick.AddListener(() => {
-				UnitedGameService.onSaveScoreResult = null;
-				SceneManager.LoadScene("GamePlay");
-			});
 
 			if (string.IsNullOrEmpty(reason)) reason = I2.Loc.LocalizationManager.GetTranslation("play popup_reason_0");
 			_uiPlayPopup.SetReason(reason);
@@ -142,14 +142,15 @@ public class SceneTitle : MonoBehaviour {
 	}
 
 	private IEnumerator ExitRoutine() {
+		bool isCancel = false;
+		_uiExitPopup.applyButton.onClick.AddListener(() => Application.Quit());
+		_uiExitPopup.cancelButton.onClick.AddListener(() => isCancel = true);
+
 		while (true) {
 			while (!Input.GetKeyUp(KeyCode.Escape)) yield return null;
 
 			_uiExitPopup.gameObject.SetActive(true);
-			_uiExitPopup.applyButton.onClick.AddListener(() => Application.Quit());
-
-			bool isCancel = false;
-			_uiExitPopup.cancelButton.onClick.AddListener(() => isCancel = true);
+			isCancel = false;
 
 			while (!isCancel) yield return null;
 			_uiExitPopup.gameObject.SetActive(false);
