@@ -364,7 +364,8 @@ public class BrickManager : MonoBehaviour
     public float Victory()
     {
         float delay = 0.1f;
+        float duration = _brickList.Count * delay;
         StartCoroutine(VictoryRoutine(delay));
-        return _brickList.Count * delay;
+        return duration;
     }
 }

@@ -49,6 +49,10 @@ public class EffectVacation : MonoBehaviour
         if (_routine != null)
         {
             StopCoroutine(_routine);
+            for (int imageIndex = 0, imageCount = _images.Length; imageIndex < imageCount; imageIndex++)
+            {
+                _images[imageIndex].SetActive(false);
+            }
         }
         _routine = StartCoroutine(PlayRoutine());
     }
