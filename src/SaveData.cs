@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -33,15 +34,15 @@ public class SaveData {
 	}
 
 	/// <summary>
-	/// Stored as culture-formatted text, so it reads back with Convert.ToDateTime; an unset key
+	/// Stored as invariant-culture text, so it reads back whatever the device's locale; an unset key
 	/// yields default(DateTime), which makes any renewal timer read as long expired.
 	/// </summary>
 	public static DateTime guideRenewalStartDateTime {
 		get {
 			string dateTimeString = PlayerPrefs.GetString(guideRenewalStartDateTimeKey);
 			if (string.IsNullOrEmpty(dateTimeString)) return default(DateTime);
-			return Convert.ToDateTime(dateTimeString);
+			return Convert.ToDateTime(dateTimeString, CultureInfo.InvariantCulture);
 		}
-		set { PlayerPrefs.SetString(guideRenewalStartDateTimeKey, value.ToString()); }
+		set { PlayerPrefs.SetString(guideRenewalStartDateTimeKey, value.ToString(CultureInfo.InvariantCulture)); }
 	}
 }
