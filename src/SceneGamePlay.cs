@@ -152,6 +152,7 @@ public class SceneGamePlay : MonoBehaviour {
 		optionPopup.soundToggleButton.onValueChanged.AddListener(isOn => {
 			SaveData.soundMute = !isOn;
 			SFXPlayer.instance.mute = SaveData.soundMute;
+			_endingBGM.mute = SaveData.soundMute;
 		});
 		#endregion
 

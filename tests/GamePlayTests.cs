@@ -288,6 +288,7 @@ public class GamePlayTests : GameTest
         Do("toggle SoundToggle");
         Assert.True(SaveData.soundMute);
         Assert.True(SFXPlayer.instance.mute);
+        Assert.True(Find<AudioSource>("EndingMusic").mute);
         Do("click RankButton", "wait 0.1");
         Assert.Contains("[Social] leaderboard: " + Board + " local 1", Log);
         Do("click PlayButton");
