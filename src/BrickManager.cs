@@ -58,9 +58,9 @@ public class BrickManager : MonoBehaviour
 
     void Awake()
     {
-        foreach (var monaday in _mondays)
+        foreach (var monday in _mondays)
         {
-            monaday.gameObject.SetActive(false);
+            monday.gameObject.SetActive(false);
         }
     }
 
@@ -68,7 +68,7 @@ public class BrickManager : MonoBehaviour
     {
     }
 
-    public int GetBirckCount()
+    public int GetBrickCount()
     {
         return _brickList.Count;
     }
@@ -124,9 +124,9 @@ public class BrickManager : MonoBehaviour
     /// </summary>
     public void AddLine(int level)
     {
-        foreach (var monsday in _mondays)
+        foreach (var monday in _mondays)
         {
-            monsday.SetActive(false);
+            monday.SetActive(false);
         }
 
         var haveToBrickCount = 7;
@@ -173,10 +173,10 @@ public class BrickManager : MonoBehaviour
                     // normal brick, so every row has at least one.
                     normalBrickOrSuperNormalBrickPossibility = 0;
                 }
-				Func<int, bool, NormalBrick> fNormalBrick = (life, isSqure) =>
+				Func<int, bool, NormalBrick> fNormalBrick = (life, isSquare) =>
 				{
 					NormalBrick b = null;
-					if (isSqure == true)
+					if (isSquare == true)
 					{
 						b = Instantiate(_normalSqureBrick);
 					}
@@ -228,11 +228,11 @@ public class BrickManager : MonoBehaviour
 
 				if (normalBrickOrSuperNormalBrickPossibility <= normalBrickProbability)
 	            {
-					brick = fNormalBrick(level, (true));
+					brick = fNormalBrick(level, true);
 	            }
 				else if (normalBrickProbability < normalBrickOrSuperNormalBrickPossibility && normalBrickOrSuperNormalBrickPossibility <= (normalBrickProbability + triangleBrickProbability))
 	            {
-					brick = fNormalBrick(level, (false));
+					brick = fNormalBrick(level, false);
 	            }
 				else if ((normalBrickProbability + triangleBrickProbability) < normalBrickOrSuperNormalBrickPossibility && normalBrickOrSuperNormalBrickPossibility <= (normalBrickProbability + triangleBrickProbability + itemBrickProbability))
 	            {
@@ -257,9 +257,9 @@ public class BrickManager : MonoBehaviour
                     _mondays[positionIndex].transform.DOScale(1.1f, 0.25f).SetLoops(2, LoopType.Yoyo);
                 }
                 haveToPositionIndexList.Remove(positionIndex);
-                brick.onDead = (m_brick) =>
+                brick.onDead = (deadBrick) =>
                 {
-                    RemoveBrick(m_brick);
+                    RemoveBrick(deadBrick);
                 };
 
                 _brickList.Add(brick);

@@ -100,7 +100,7 @@ public class SceneGamePlay : MonoBehaviour {
 				yield return StartCoroutine(BreakRoutine());
 				// Bricks move down only while some remain; clearing the board skips the move and
 				// the end check for this turn.
-				if (0 < _brickManager.GetBirckCount()) {
+				if (0 < _brickManager.GetBrickCount()) {
 					_brickManager.MoveDown();
 					yield return new WaitForSeconds(_brickManager.moveDownDuration);
 					_shooter.character.SetFace(!_brickManager.Alert);
