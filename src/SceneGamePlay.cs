@@ -56,7 +56,7 @@ public class SceneGamePlay : MonoBehaviour {
 		_score = 0;
 		_ui.SetScore(_score, SaveData.topScore);
 
-		if (UnitedGameService.isLogedIn) {
+		if (UnitedGameService.isLoggedIn) {
 			UnitedGameService.LoadScore();
 			// Assigned after LoadScore is called, so a result delivered synchronously by that call
 			// would never reach this handler.
@@ -90,7 +90,7 @@ public class SceneGamePlay : MonoBehaviour {
 				SaveData.topScore = _score;
 				_ui.SetScore(_score, _score);
 				
-				if (UnitedGameService.isLogedIn) {
+				if (UnitedGameService.isLoggedIn) {
 					UnitedGameService.SaveScore(SaveData.topScore);
 				}
 			}

@@ -69,7 +69,7 @@ public class SceneTitle : MonoBehaviour {
 		});
 
 		_uiRankButton.onClick.AddListener(() => {
-			if (UnitedGameService.isLogedIn) {
+			if (UnitedGameService.isLoggedIn) {
 				UnitedGameService.SaveScore(SaveData.topScore);
 				// Assigned after SaveScore is called, so a synchronous result would skip ShowRank.
 				UnitedGameService.onSaveScoreResult = result => {

@@ -9,7 +9,7 @@ public static class UnitedGameService
 {
     private const string leaderboardID = "YOUR_LEADERBOARD_ID";
 
-    public static bool isLogedIn { get; private set; }
+    public static bool isLoggedIn { get; private set; }
     public static Action<bool> onSaveScoreResult;
     public static Action<int> onLoadScore;
 
@@ -17,7 +17,7 @@ public static class UnitedGameService
     {
         Social.localUser.Authenticate(success =>
         {
-            isLogedIn = success;
+            isLoggedIn = success;
         });
     }
 
