@@ -13,7 +13,7 @@ public class VacationBrick : BrickBase
 
     private Tweener _hitTweener;
 
-    public bool IsExplosing { get; private set; }
+    public bool IsExploding { get; private set; }
 
     public override void Hit(Ball ball)
     {
@@ -52,7 +52,7 @@ public class VacationBrick : BrickBase
     {
         // Set before the chain starts so that a neighbouring explosion cannot re-enter this brick
         // and recurse forever.
-        IsExplosing = true;
+        IsExploding = true;
 
         var normalBricks = FindObjectsOfType<NormalBrick>();
         foreach (var normalBrick in normalBricks)
@@ -78,7 +78,7 @@ public class VacationBrick : BrickBase
                 {
                     if (vacationBrick.gameObject != gameObject)
                     {
-                        if (vacationBrick.IsExplosing == false)
+                        if (vacationBrick.IsExploding == false)
                         {
                             if (vacationBrick.downCount == downCount || vacationBrick.posX == posX)
                             {
