@@ -197,21 +197,21 @@ public class SceneGamePlay : MonoBehaviour {
 			#region Show Shoot Guide
 			_shooter.ShowShootGuide();
 			// 0 while aiming, 1 on shoot, 2 on exit.
-			int isShootResult = 0;
+			int shootResult = 0;
 			_ui.shootButton.onShoot = () => {
-				isShootResult = 1;
+				shootResult = 1;
 			};
 			_ui.shootButton.onExit = () => {
-				isShootResult = 2;
+				shootResult = 2;
 			};
 
-			while (isShootResult == 0) {
+			while (shootResult == 0) {
 				_shooter.DrawShootGuide(_ui.GetShootDirection(_shooter.GetLeaderBallPosition()));
 				yield return null;
 			}
 
-			if (isShootResult == 1) break;
-			if (isShootResult == 2) _shooter.HideShootGuide();
+			if (shootResult == 1) break;
+			if (shootResult == 2) _shooter.HideShootGuide();
 			#endregion
 		}
 

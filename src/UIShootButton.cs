@@ -19,8 +19,8 @@ public class UIShootButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         // The area spans from the screen's left world edge, 4.5 units below the button, and is 9
         // units high; its width is twice the right edge's x.
         var min = new Vector2(Camera.main.ScreenToWorldPoint(Vector2.zero).x, transform.position.y - 4.5f);
-        var max = new Vector2(Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x * 2f, 9f);
-        rect = new Rect(min, max);
+        var size = new Vector2(Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x * 2f, 9f);
+        rect = new Rect(min, size);
     }
 
     public void OnPointerDown(PointerEventData eventData)
