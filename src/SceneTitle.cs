@@ -18,11 +18,6 @@ public class SceneTitle : MonoBehaviour {
 	[SerializeField] private UIPopupExit _uiExitPopup;
 	[SerializeField] private AudioSource _bgm;
 
-	/// <summary>
-	/// Not read in the shown code.
-	/// </summary>
-	int reason_r;
-		
 	private void Awake() {
 		_uiRemoveAdsButton.gameObject.SetActive(false);
 		_uiRestoreButton.gameObject.SetActive(false);

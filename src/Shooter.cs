@@ -56,7 +56,7 @@ public class Shooter : MonoBehaviour
             List<Ball> shootBallList = new List<Ball>();
             shootBallList.AddRange(_list);
 
-            for (; 0 < shootBallList.Count;)
+            while (0 < shootBallList.Count)
             {
                 Ball ball = shootBallList[0];
                 shootBallList.RemoveAt(0);
@@ -141,7 +141,7 @@ public class Shooter : MonoBehaviour
             ball.SetPosition(_leader.transform.position);
         }
 
-        // Adds evnet handler
+        // Adds event handlers
         ball.onReached = () => 
         {
             // The first ball back becomes the new leader and the character walks to it.

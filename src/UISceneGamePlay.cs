@@ -118,7 +118,7 @@ public class UISceneGamePlay : MonoBehaviour
     {
         var originPopup = System.Array.Find(_popupOrigins, x => x.GetComponent<T>());
         var popup = Instantiate(originPopup);
-        popup.transform.SetParent(_popupLayout, false); ;
+        popup.transform.SetParent(_popupLayout, false);
 
         return popup.GetComponent<T>();
     }
