@@ -117,8 +117,8 @@ public class SceneGamePlay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each Escape press adds another pair of listeners to the same popup buttons, so they pile up
-	/// over repeated presses.
+	/// Each Escape press shows a new exit popup, and cancel destroys it, so its listeners never pile
+	/// up.
 	/// </summary>
 	private IEnumerator ExitRoutine() {
 		while (true) {
