@@ -10,7 +10,7 @@ using Xunit;
 public class GamePlayTests : GameTest
 {
     [Fact]
-    public void J7_EachTurnAddsAPointAndANewTopScoreIsSavedAndReported()
+    public void EachTurnAddsAPointAndANewTopScoreIsSavedAndReported()
     {
         ToGamePlay(2);
         Assert.Equal("1", TextOf("ScoreText"));
@@ -22,7 +22,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J8_ANewLineHasABonusAndSquaresWithTheTurnAsLifeUnderPulsingMarkers()
+    public void ANewLineHasABonusAndSquaresWithTheTurnAsLifeUnderPulsingMarkers()
     {
         ToGamePlay(0);
         var bricks = All<BrickBase>();
@@ -38,7 +38,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J9_PressingAimsTheGuideReleasingShootsEveryBallAndLeavingOutsideCancels()
+    public void PressingAimsTheGuideReleasingShootsEveryBallAndLeavingOutsideCancels()
     {
         ToGamePlay(2);
         var shooter = One<Shooter>();
@@ -72,7 +72,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J10_AVolleyBreaksBricksRegathersTheBallsAndAddsBonusBalls()
+    public void AVolleyBreaksBricksRegathersTheBallsAndAddsBonusBalls()
     {
         ToGamePlay(6);
         var shooter = One<Shooter>();
@@ -127,7 +127,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J11_LasersHitTheirColumnOrRowSpreadRelaunchesAndUsedItemsGo()
+    public void LasersHitTheirColumnOrRowSpreadRelaunchesAndUsedItemsGo()
     {
         var manager = TwoRows(5, 1, 2);
         var lasers = All<ItemLaserBrick>();
@@ -151,7 +151,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J12_AVacationBrickAtZeroExplodesItsRowAndColumnAndSetsOffOthers()
+    public void AVacationBrickAtZeroExplodesItsRowAndColumnAndSetsOffOthers()
     {
         TwoRows(14, 86, 101);
         Assert.Equal(3, All<VacationBrick>().Length);
@@ -168,7 +168,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J13_BricksMoveDownEachTurnTheCharacterIsAlarmedNearTheBottomAndRow8Ends()
+    public void BricksMoveDownEachTurnTheCharacterIsAlarmedNearTheBottomAndRow8Ends()
     {
         ToGamePlay(2);
         var face = Find<Image>("CharacterImage");
@@ -191,7 +191,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J14_GameOverOffersOneContinueWhoseAdClearsTheBricks()
+    public void GameOverOffersOneContinueWhoseAdClearsTheBricks()
     {
         ToGamePlay(2, RuntimePlatform.Android);
         PlayUntilGameOver();
@@ -214,7 +214,7 @@ public class GamePlayTests : GameTest
     [Theory]
     [InlineData(null)]
     [InlineData(ShowResult.Skipped)]
-    public void J14_CancelOrAnUnfinishedAdShowsTheResultWithRankAndPlay(ShowResult? result)
+    public void CancelOrAnUnfinishedAdShowsTheResultWithRankAndPlay(ShowResult? result)
     {
         ToGamePlay(2, RuntimePlatform.Android);
         PlayUntilGameOver();
@@ -236,7 +236,7 @@ public class GamePlayTests : GameTest
     [Theory]
     [InlineData(1, false)]
     [InlineData(2, true)]
-    public void J14_FromTheThirdPlayTheRatePopupComesFirstUntilRated(int earlierPlays, bool rate)
+    public void FromTheThirdPlayTheRatePopupComesFirstUntilRated(int earlierPlays, bool rate)
     {
         Launch(RuntimePlatform.Android);
         Do("wait 5");
@@ -256,7 +256,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J15_VictoryBurstsTheBricksThenPlaysTheEndingAndPlayOpensTitle()
+    public void VictoryBurstsTheBricksThenPlaysTheEndingAndPlayOpensTitle()
     {
         ToGamePlay(2);
         One<SceneGamePlay>().Set("_score", 999);
@@ -278,7 +278,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J16_OptionOffersHelpSoundHomeRankAndPlay()
+    public void OptionOffersHelpSoundHomeRankAndPlay()
     {
         ToGamePlay(2);
         Do("click OptionButton", "click HelpButton");
@@ -301,7 +301,7 @@ public class GamePlayTests : GameTest
     [InlineData(RuntimePlatform.Android, ShowResult.Finished, null)]
     [InlineData(RuntimePlatform.Android, ShowResult.Skipped, "[Java] android.widget.Toast.makeText(com.unity3d.player.UnityPlayer.currentActivity, Skipped, 0)")]
     [InlineData(RuntimePlatform.LinuxPlayer, ShowResult.Failed, "Toast: Failed")]
-    public void J17_PastScore70TheGuideFadesAndARenewalAdRestoresIt(RuntimePlatform platform, ShowResult result, string toast)
+    public void PastScore70TheGuideFadesAndARenewalAdRestoresIt(RuntimePlatform platform, ShowResult result, string toast)
     {
         ToGamePlay(2, platform);
         Advertisement.nextResult = result;
@@ -336,7 +336,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void J18_EscapeInGamePlayAsksAndApplyQuits()
+    public void EscapeInGamePlayAsksAndApplyQuits()
     {
         var screens = Start("wait 5", "click StartButton", "click ApplyButton", "wait 1", "key Escape", "show", "click CancelButton", "show", "key Escape", "click ApplyButton", "show").Split("== GamePlay");
         Assert.Equal(3, screens.Length);

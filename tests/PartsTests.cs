@@ -18,7 +18,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J20_OneSoundPlayerKeptAcrossScenesPlaysEachClipOnItsOwnSource()
+    public void OneSoundPlayerKeptAcrossScenesPlaysEachClipOnItsOwnSource()
     {
         Launch();
         Do("wait 5");
@@ -38,7 +38,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J21_SimpleButtonPlaysTheButtonSoundAndSimpleToggleKeepsItsOffImageInStep()
+    public void SimpleButtonPlaysTheButtonSoundAndSimpleToggleKeepsItsOffImageInStep()
     {
         ToGamePlay(2);
         Do("click OptionButton");
@@ -51,7 +51,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J21_SimplePopupReportsTheClickedButtonsIndex()
+    public void SimplePopupReportsTheClickedButtonsIndex()
     {
         Launch();
         Do("wait 5");
@@ -62,7 +62,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J21_ScaleMotionPulsesItsTargetOnce()
+    public void ScaleMotionPulsesItsTargetOnce()
     {
         Launch();
         Do("wait 5");
@@ -75,7 +75,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J21_SpriteAnimatorPlaysItsSpritesAtItsRateThenHides()
+    public void SpriteAnimatorPlaysItsSpritesAtItsRateThenHides()
     {
         Launch();
         Do("wait 5");
@@ -94,7 +94,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J21_EffectVacationShowsItsFramesOneByOne()
+    public void EffectVacationShowsItsFramesOneByOne()
     {
         Launch();
         Do("wait 5");
@@ -111,7 +111,7 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void J22_DebuggerWritesIntoLogTextAndTestLogsTheCopysCountAndType()
+    public void DebuggerWritesIntoLogTextAndTestLogsTheCopysCountAndType()
     {
         ToGamePlay(2);
         Com.ValvaNex.Debugging.Debugger.SetLog(42);

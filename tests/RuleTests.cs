@@ -9,7 +9,7 @@ public class RuleTests : GameTest
     [Theory]
     [InlineData(0, 50, 50)]
     [InlineData(80, 50, 80)]
-    public void J7_AtStartTheHigherOfTheDeviceAndBoardTopScoresIsKept(int device, int board, int kept)
+    public void AtStartTheHigherOfTheDeviceAndBoardTopScoresIsKept(int device, int board, int kept)
     {
         Launch();
         SaveData.topScore = device;
@@ -24,7 +24,7 @@ public class RuleTests : GameTest
     [Theory]
     [InlineData(20, false)]
     [InlineData(21, true)]
-    public void J8_TrianglesComeOnlyPastLevel20AndVacationBricksHaveTwiceTheLevel(int level, bool triangles)
+    public void TrianglesComeOnlyPastLevel20AndVacationBricksHaveTwiceTheLevel(int level, bool triangles)
     {
         ToGamePlay(2);
         var manager = One<BrickManager>();
@@ -44,7 +44,7 @@ public class RuleTests : GameTest
     [InlineData(3f, 0f, 0.14f)]
     [InlineData(-3f, 0f, 3f)]
     [InlineData(-3f, -1f, 2.82f)]
-    public void J9_TheShotIsAimedUpwardAndNeverFlat(float dx, float dy, float angle)
+    public void TheShotIsAimedUpwardAndNeverFlat(float dx, float dy, float angle)
     {
         ToGamePlay(2);
         var leader = One<Shooter>().GetLeaderBallPosition();
@@ -55,7 +55,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void J9_TheGuideIsMirroredOnlyWhenItReachesASideWall()
+    public void TheGuideIsMirroredOnlyWhenItReachesASideWall()
     {
         ToGamePlay(2);
         var shooter = One<Shooter>();
@@ -71,7 +71,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void J9_TheShootButtonFiresOnceAPressAndNeverWithoutOne()
+    public void TheShootButtonFiresOnceAPressAndNeverWithoutOne()
     {
         ToGamePlay(2);
         var button = One<UIShootButton>();
@@ -87,7 +87,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void J11_ALaserThatFindsNoNormalBrickIsSilent()
+    public void ALaserThatFindsNoNormalBrickIsSilent()
     {
         ToGamePlay(15);
         var laser = One<ItemLaserBrick>();
@@ -101,7 +101,7 @@ public class RuleTests : GameTest
     [InlineData(3.3f, 0f, 10f, -0.1f, -10f, -0.5f)]
     [InlineData(0f, 4.87f, 3f, 0.3f, 3f, -0.5f)]
     [InlineData(0.48f, 3.305f, 0.1f, 10f, -0.2f, 10f)]
-    public void J10_ABouncePushesNearFlatVelocitiesOff(float x, float y, float vx, float vy, float expectedX, float expectedY)
+    public void ABouncePushesNearFlatVelocitiesOff(float x, float y, float vx, float vy, float expectedX, float expectedY)
     {
         ToGamePlay(2);
         var ball = One<Ball>();
@@ -118,7 +118,7 @@ public class RuleTests : GameTest
     [InlineData(70, 0, 1f, false)]
     [InlineData(90, 0, 0f, true)]
     [InlineData(90, 4, 1f, false)]
-    public void J17_TheGuideFadesPast70UnlessARenewalRuns(int score, int renewedMinutesAgo, float alpha, bool button)
+    public void TheGuideFadesPast70UnlessARenewalRuns(int score, int renewedMinutesAgo, float alpha, bool button)
     {
         ToGamePlay(2);
         if (renewedMinutesAgo > 0) SaveData.guideRenewalStartDateTime = DateTime.Now.AddMinutes(-renewedMinutesAgo);

@@ -6,7 +6,7 @@ using Xunit;
 public class SettingsTests : GameTest
 {
     [Fact]
-    public void J19_SettingsWrittenBySaveDataAreReadBackAtTheNextLaunch()
+    public void SettingsWrittenBySaveDataAreReadBackAtTheNextLaunch()
     {
         var file = Path.GetTempFileName();
         var start = new DateTime(2026, 12, 14, 10, 30, 0);

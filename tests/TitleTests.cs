@@ -12,7 +12,7 @@ public class TitleTests : GameTest
     [InlineData(RuntimePlatform.Android, "remove_ads", true)]
     [InlineData(RuntimePlatform.IPhonePlayer, "remove_ad", true)]
     [InlineData(RuntimePlatform.LinuxPlayer, "remove_ads", false)]
-    public void J1_IntroStartsTheServicesFadesTheLogoAndOpensTitle(RuntimePlatform platform, string product, bool ads)
+    public void IntroStartsTheServicesFadesTheLogoAndOpensTitle(RuntimePlatform platform, string product, bool ads)
     {
         Launch(platform);
         Do("wait 0.5");
@@ -32,7 +32,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void J2_TitleShowsTheVersionAndAppliesTheSavedMute()
+    public void TitleShowsTheVersionAndAppliesTheSavedMute()
     {
         Launch();
         SaveData.soundMute = true;
@@ -45,7 +45,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void J3_StartPulsesAndOpensThePlayPopupWhoseApplyOpensGamePlay()
+    public void StartPulsesAndOpensThePlayPopupWhoseApplyOpensGamePlay()
     {
         Launch();
         Do("wait 5");
@@ -65,7 +65,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void J4_RankReportsTheTopScoreThenShowsTheLeaderboard()
+    public void RankReportsTheTopScoreThenShowsTheLeaderboard()
     {
         Launch();
         SaveData.topScore = 42;
@@ -74,7 +74,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void J5_SavedRemovalShowsNoBanner()
+    public void SavedRemovalShowsNoBanner()
     {
         Launch(RuntimePlatform.Android);
         SaveData.isAdsRemoved = true;
@@ -86,7 +86,7 @@ public class TitleTests : GameTest
     [Theory]
     [InlineData(RuntimePlatform.Android, "RemoveAdsButton")]
     [InlineData(RuntimePlatform.IPhonePlayer, "RestoreButton")]
-    public void J5_TheUnpaidStoreKeepsTheBanner(RuntimePlatform platform, string button)
+    public void TheUnpaidStoreKeepsTheBanner(RuntimePlatform platform, string button)
     {
         Launch(platform);
         Do("wait 5", "click " + button, "wait 0.5");
@@ -100,7 +100,7 @@ public class TitleTests : GameTest
     [InlineData(RuntimePlatform.Android, null)]
     [InlineData(RuntimePlatform.Android, "RemoveAdsButton")]
     [InlineData(RuntimePlatform.IPhonePlayer, "RestoreButton")]
-    public void J5_APaidProductRemovesTheAds(RuntimePlatform platform, string button)
+    public void APaidProductRemovesTheAds(RuntimePlatform platform, string button)
     {
         Launch(platform);
         var product = platform == RuntimePlatform.IPhonePlayer ? "remove_ad" : "remove_ads";
@@ -118,7 +118,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void J6_EscapeOnTitleAsksAndApplyQuits()
+    public void EscapeOnTitleAsksAndApplyQuits()
     {
         var screens = Start("wait 5", "key Escape", "show", "click CancelButton", "show", "key Escape", "click ApplyButton", "show").Split("== Title");
         Assert.Equal(3, screens.Length);
